@@ -36,13 +36,13 @@ namespace LicenseGenerator
             return licenseSignature;
         }
 
-        protected static string GenerateLicenseSignature(ProductKeyPair productKeyPair, LicenseWithHardware licenseContainer)
+        protected static string GenerateLicenseSignature(ProductKeyPair productKeyPair, LicenseWithHardware licenseWithHardware)
         {
             var RSACrypto = new RSACryptoServiceProvider();
             var privateKeyString = Encoding.UTF8.GetString(Convert.FromBase64String(productKeyPair.PrivateKey));
             RSACrypto.FromXmlString(privateKeyString);
             var byteConverter = new UnicodeEncoding();
-            var licenseText = ConvertToJson(licenseContainer, false);
+            var licenseText = ConvertToJson(licenseWithHardware, false);
             var licenseByteArray = byteConverter.GetBytes(licenseText);
             var sha1 = new SHA1Managed();
             var hash = sha1.ComputeHash(licenseByteArray);
@@ -66,8 +66,8 @@ namespace LicenseGenerator
             var licenseHardware = new LicenseWithHardware {License = licenseContainer.LicenseInfo, HardwareID = hardwareID };
             var signature = GenerateLicenseSignature(masterKeyPair, licenseHardware);
 
-            var licenseText = new LicenseWithHardwareContainer { License = licenseContainer, HardwareID = hardwareID, Signature = signature };
-            return ConvertToJson(licenseText);
+            var licenseWithHardwareContainer = new LicenseWithHardwareContainer { License = licenseContainer, HardwareID = hardwareID, Signature = signature };
+            return ConvertToJson(licenseWithHardwareContainer);
         }
 
         #endregion
