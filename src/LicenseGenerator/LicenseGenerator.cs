@@ -32,8 +32,7 @@ namespace LicenseGenerator
             var sha1 = new SHA1Managed();
             var hash = sha1.ComputeHash(licenseByteArray);
             var signedHashValue = RSACrypto.SignHash(hash, CryptoConfig.MapNameToOID("SHA1"));
-            var licenseSignature = Convert.ToBase64String(signedHashValue);
-            return licenseSignature;
+            return Convert.ToBase64String(signedHashValue);
         }
 
         protected static string GenerateLicenseSignature(ProductKeyPair productKeyPair, LicenseWithHardware licenseWithHardware)
@@ -47,8 +46,7 @@ namespace LicenseGenerator
             var sha1 = new SHA1Managed();
             var hash = sha1.ComputeHash(licenseByteArray);
             var signedHashValue = RSACrypto.SignHash(hash, CryptoConfig.MapNameToOID("SHA1"));
-            var licenseSignature = Convert.ToBase64String(signedHashValue);
-            return licenseSignature;
+            return Convert.ToBase64String(signedHashValue);
         }
 
         public static string GenerateLicenseText(ProductKeyPair productKeyPair, LicenseInfo licenseInfo, string serialNumber)
